@@ -475,12 +475,14 @@ public class cardrift : MonoBehaviour
 	void  EngineSound()
 	{
 		int i = 0;
-		// gearRatio must be ascending; i becomes the first gear whose limit is above the speed.
+		// gearRatio must be ascending; i becomes the first gear whose limit is above the speed, and
+		// past the last limit the last gear is kept.
 		for (; i < gearRatio.Length; i++)
 		if (gearRatio[i] > currentSpeed) 
 		{
 			break;
 		}
+		if (i >= gearRatio.Length && gearRatio.Length > 0) i = gearRatio.Length - 1;
 		
 		float gearMinValue=0;
 		float gearMaxValue =0;
