@@ -16,7 +16,7 @@ public class Scene {
 		scene.fps = Counter(true);
 		new GameObject("Ground").AddComponent<Collider>();
 		scene.drift = DriftCar();
-		scene.touchCar = TouchCar();
+		scene.touchCar = Car<carcontrolll>("TouchCar", 10);
 		scene.route = new WayPoint[] { Point("WayPointA", 5, 40, true), Point("WayPointB", -5, 60, false), Point("WayPointC", 25, 20, false) };
 		for (int i = 0; i < scene.route.Length; i++) {
 			scene.route[i].next = scene.route[(i + 1) % scene.route.Length];
@@ -79,10 +79,6 @@ public class Scene {
 		drift.slowcar = Button("SlowMotion", 500);
 		drift.nos = Button("Nitro", 600);
 		return drift;
-	}
-
-	static carcontrolll TouchCar() {
-		return Car<carcontrolll>("TouchCar", 10);
 	}
 
 	// Waypoints are built inactive, so that isStart is set before their Awake.

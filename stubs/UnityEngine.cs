@@ -46,8 +46,11 @@ namespace UnityEngine {
 
 		public void SetActive(bool value) {
 			activeSelf = value;
+			if (!value) {
+				return;
+			}
 			foreach (Component component in components.ToArray()) {
-				if (value && component is MonoBehaviour script && !script.awake) {
+				if (component is MonoBehaviour script && !script.awake) {
 					script.awake = true;
 					script.Call("Awake");
 				}
