@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 
 [System.Serializable]
@@ -31,7 +30,7 @@ public class FPSCounter : MonoBehaviour {
 		++frames;
 
 		if (timeleft <= 0.0f) {
-			this.guiText.text = RuntimeServices.op_Addition(string.Empty, (accum / frames).ToString("f2"));
+			this.guiText.text = (accum / frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0;
 			frames = 0;
