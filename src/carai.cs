@@ -35,7 +35,7 @@ public class carai : MonoBehaviour {
 		// Atan2 of local x over z is the bearing from the forward axis, so 0 means straight ahead;
 		// it is then converted to degrees and held within ±40.
 		float steering = Mathf.Atan2(localTargetPosition.x, localTargetPosition.z);
-		steering *= (180 / Mathf.PI);
+		steering *= Mathf.Rad2Deg;
 		steering = Mathf.Clamp(steering, -this.steerMaxAngle, this.steerMaxAngle);
 		this.frontLeftWheel.localEulerAngles = new Vector3(0, steering, 0);
 		this.frontRightWheel.localEulerAngles = new Vector3(0, steering, 0);

@@ -353,6 +353,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float PI = (float)Math.PI;
+		public const float Rad2Deg = 180 / PI;
 
 		public static float Lerp(float a, float b, float t) {
 			return a + (b - a) * Clamp(t, 0, 1);
