@@ -127,8 +127,8 @@ public class carcontrolll : MonoBehaviour {
 	}
 
 	public virtual void Controle() {
-		float laggedSpeed = this.rigidbody.velocity.magnitude / lowestSteerAtSpeed;
-		float steerAngel = Mathf.Lerp(lowSpeedSteerAngel, highSpeedSteerAngel, laggedSpeed);
+		float speedFactor = this.rigidbody.velocity.magnitude / lowestSteerAtSpeed;
+		float steerAngel = Mathf.Lerp(lowSpeedSteerAngel, highSpeedSteerAngel, speedFactor);
 		steerAngel *= Input.GetAxis("Horizontal");
 		steerAngel *= Input.GetAxis("Horizontal");
 		// Speed from the rear-left radius and rpm, e.g. radius 0.4 at 500 rpm gives 6 × 0.4 × 500
