@@ -184,50 +184,50 @@ public class cardrift : MonoBehaviour
 
 
 		// A touch that ends anywhere clears every button's state, not only the one it began on.
-		foreach(Touch tX in Input.touches)
+		foreach(Touch touch in Input.touches)
 		{
 
-			if(tX.phase == TouchPhase.Began && nos.HitTest(tX.position))
+			if(touch.phase == TouchPhase.Began && nos.HitTest(touch.position))
 			{
 				nosact = 1;
 			}
-			else if(tX.phase == TouchPhase.Ended && nos != null)
+			else if(touch.phase == TouchPhase.Ended && nos != null)
 			{
 				nosact = 0;
 			}
 
-			if(tX.phase == TouchPhase.Began && slowcar.HitTest(tX.position))
+			if(touch.phase == TouchPhase.Began && slowcar.HitTest(touch.position))
 			{
 				slower = 1;
 			}
-			else if(tX.phase == TouchPhase.Ended && slowcar != null)
+			else if(touch.phase == TouchPhase.Ended && slowcar != null)
 			{
 				slower = 0;
 			}
 
 			
-			if(tX.phase == TouchPhase.Began && handbrakepower.HitTest(tX.position))
+			if(touch.phase == TouchPhase.Began && handbrakepower.HitTest(touch.position))
 			{
 				ebrakepower = 1;
 			}
-			else if(tX.phase == TouchPhase.Ended && handbrakepower != null)
+			else if(touch.phase == TouchPhase.Ended && handbrakepower != null)
 			{
 				ebrakepower = 0;
 			}
 
 
-			if(tX.phase == TouchPhase.Began && gasButton.HitTest(tX.position))
+			if(touch.phase == TouchPhase.Began && gasButton.HitTest(touch.position))
 			{
 				motorInputTouch = 1;
 			}
-			else if(tX.phase == TouchPhase.Ended && gasButton != null)
+			else if(touch.phase == TouchPhase.Ended && gasButton != null)
 			{
 				motorInputTouch = 0;
 			}
 
 
 
-			if(tX.phase == TouchPhase.Began && brakeButton.HitTest(tX.position))
+			if(touch.phase == TouchPhase.Began && brakeButton.HitTest(touch.position))
 			{
 				brakePower = 50;
 
@@ -241,7 +241,7 @@ public class cardrift : MonoBehaviour
 				backtireleft.brakeTorque = brakePower;
 				backtireright.brakeTorque = brakePower;
 			}
-			else if(tX.phase == TouchPhase.Ended && brakeButton != null)
+			else if(touch.phase == TouchPhase.Ended && brakeButton != null)
 			{
 				motorInputTouch = 0;		
 				brakePower =0;	
@@ -251,20 +251,20 @@ public class cardrift : MonoBehaviour
 
 
 
-			if(tX.phase == TouchPhase.Began && goleftside.HitTest(tX.position)){
+			if(touch.phase == TouchPhase.Began && goleftside.HitTest(touch.position)){
 				steeringtouch = -1;
 			}
-			else if(tX.phase == TouchPhase.Ended && goleftside != null)
+			else if(touch.phase == TouchPhase.Ended && goleftside != null)
 			{
 				steeringtouch = 0;
 			}
 
 
 
-			if(tX.phase == TouchPhase.Began && gorightside.HitTest(tX.position)){
+			if(touch.phase == TouchPhase.Began && gorightside.HitTest(touch.position)){
 				steeringtouch = 1;
 			}
-			else if(tX.phase == TouchPhase.Ended && gorightside != null)
+			else if(touch.phase == TouchPhase.Ended && gorightside != null)
 			{
 				steeringtouch = 0;
 			}
