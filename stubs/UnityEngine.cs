@@ -352,7 +352,7 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
-		public const float Rad2Deg = (float)(180 / Math.PI);
+		public const float Rad2Deg = 180 / (float)Math.PI;
 
 		public static float Lerp(float a, float b, float t) {
 			return a + (b - a) * Clamp(t, 0, 1);
